@@ -12,7 +12,7 @@ namespace Norremex.APSM.Struct
     public class Informations : INotifyPropertyChanged
     {
         /** 裝置USB識別碼，目前僅有一款 **/
-        string[] usbID = new string[] { @"USB\\VID_2A58&PID_00AA" };
+        string[] usbID = new string[] { @"USB\VID_2A58&PID_00AA" };
 
         /// <summary>
         /// Returns the field itself, so a caller that edits an element changes what later reads
