@@ -11,6 +11,8 @@ using System.Windows.Controls.Primitives;
 using System.Security.Cryptography;
 using System.Globalization;
 using Slider = Norremex.Controls.Slider;
+using ListBox = System.Windows.Controls.ListBox;
+using ComboBox = System.Windows.Controls.ComboBox;
 
 namespace Norremex
 {

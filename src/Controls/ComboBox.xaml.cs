@@ -5,6 +5,14 @@ using System.Windows.Media;
 
 namespace Norremex.Controls
 {
+    /// <summary>
+    /// Interaction logic for ComboBox.xaml
+    /// </summary>
+    public partial class ComboBox : System.Windows.Controls.ComboBox
+    {
+        public ComboBox() { this.InitializeComponent(); }
+    }
+
     public partial class ComboBoxItem : System.Windows.Controls.ComboBoxItem
     {
         /// <summary>

@@ -89,4 +89,74 @@ namespace Norremex.Converters
         }
     }
 
+
+    /// <summary>
+    /// Visible (or the given "equal" visibility) when the bound value equals the one given, else
+    /// Collapsed (or "other").
+    /// </summary>
+    public class VisibilityConverter : IValueConverter
+    {
+        private readonly object value;
+        private readonly Visibility equal, other;
+
+        public VisibilityConverter(object value) : this(value, Visibility.Visible, Visibility.Collapsed)
+        {
+        }
+
+        public VisibilityConverter(object value, Visibility equal, Visibility other)
+        {
+            this.value = value;
+            this.equal = equal;
+            this.other = other;
+        }
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return Equals(this.value, value) ? equal : other;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return Binding.DoNothing;
+        }
+    }
+
+    /// <summary>
+    /// A channel direction: -1 (reversed) is checked, 1 is not.
+    /// </summary>
+    public class DirToBoolConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return (float)value == -1.0f;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return true.Equals(value) ? -1.0f : 1.0f;
+        }
+    }
+
+    /// <summary>
+    /// A version array as text: "V" and {2, 1, 45} give "V2.1.45".
+    /// </summary>
+    public class ToVersionConverter : IValueConverter
+    {
+        private readonly string prefix;
+
+        public ToVersionConverter(string prefix)
+        {
+            this.prefix = prefix;
+        }
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return prefix + String.Join(".", (int[])value);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return Binding.DoNothing;
+        }
+    }
 }

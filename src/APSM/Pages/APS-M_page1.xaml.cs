@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Norremex.Controls;
 using Norremex.APSM.Struct;
 using Norremex.APSM.Pages;
-using Norremex.Process;
 
 namespace Norremex.APSM.Pages
 {

@@ -2,6 +2,8 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Norremex.Controls ;
+using ListBox = System.Windows.Controls.ListBox;
+using ComboBox = System.Windows.Controls.ComboBox;
 
 namespace Norremex.APSM.Pages
 {

@@ -9,7 +9,6 @@ namespace Norremex.APSM.Pages
     using Norremex.APSM.Struct;
     using Norremex.Controls;
     using Norremex.Converters;
-    using Norremex.Converters.Additional;
     using Microsoft.Win32;    
     
     /// <summary>

@@ -1,0 +1,6 @@
+namespace Norremex.Controls
+{
+    public class CheckBox : System.Windows.Controls.CheckBox
+    {
+    }
+}
