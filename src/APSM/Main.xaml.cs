@@ -55,6 +55,7 @@ namespace Norremex.APSM
             // loaded yet. The key has to resolve from application resources, and FindResource
             // throws if it is missing.
             Global.xmlDocument = (XmlDataProvider)this.FindResource("xmlLanguageProvider");
+            new Norremex.Languages.CulturesHelper();
             InitializeComponent();
             Log.LogState = false;
 
