@@ -9,26 +9,8 @@ namespace Norremex.Tests
     /// <summary>
     /// What the jobs do when the board is silent, garbled, short or refuses.
     /// </summary>
-    public class BoardErrorTests : IDisposable
+    public class BoardErrorTests : BoardConnection
     {
-        private readonly BoardStandIn board = new BoardStandIn();
-        private readonly Communicator comm;
-        private readonly CommunicationProcess process;
-        private int lost;
-
-        public BoardErrorTests()
-        {
-            comm = new Communicator(board.PortName, () => lost++, (sender, e) => { });
-            Assert.True(comm.Open());
-            process = new CommunicationProcess(comm);
-        }
-
-        public void Dispose()
-        {
-            comm.Close();
-            board.Dispose();
-        }
-
         [Fact]
         public void A_silent_board_is_asked_three_times_then_the_connection_is_reported_lost()
         {

@@ -9,17 +9,17 @@ using Xunit;
 namespace Norremex.Tests
 {
     /// <summary>
-    /// Each board job as MainWindow joins it: a Communicator on the port, opened, and a
-    /// CommunicationProcess over it, against the board stand-in.
+    /// A board on its port as MainWindow joins it: a Communicator on the port, opened, and a
+    /// CommunicationProcess over it; lost counts the lost-connection calls.
     /// </summary>
-    public class BoardJobTests : IDisposable
+    public abstract class BoardConnection : IDisposable
     {
-        private readonly BoardStandIn board = new BoardStandIn();
-        private readonly Communicator comm;
-        private readonly CommunicationProcess process;
-        private int lost;
+        protected readonly BoardStandIn board = new BoardStandIn();
+        private protected readonly Communicator comm;
+        private protected readonly CommunicationProcess process;
+        protected int lost;
 
-        public BoardJobTests()
+        protected BoardConnection()
         {
             comm = new Communicator(board.PortName, () => lost++, (sender, e) => { });
             Assert.True(comm.Open());
@@ -31,7 +31,13 @@ namespace Norremex.Tests
             comm.Close();
             board.Dispose();
         }
+    }
 
+    /// <summary>
+    /// Each board job, against the board stand-in.
+    /// </summary>
+    public class BoardJobTests : BoardConnection
+    {
         [Fact]
         public void Connecting_reads_boot_state_version_and_parameters()
         {
