@@ -96,8 +96,10 @@ namespace Norremex.Tests
         }
 
         [Fact]
-        public void Page_names_resolve_to_filled_channel_and_flight_status_slots()
+        public void Every_name_resolves_to_a_filled_slot()
         {
+            foreach (string name in Enum.GetNames(typeof(Param)))
+                Assert.NotNull(info.GetParameterProperty((Param)Enum.Parse(typeof(Param), name)));
             foreach (string name in new[] { "Aileron", "Elevator", "Throttle", "Rudder", "FlightMode", "Home", "SmartMode", "LandingGear", "Voltage" })
                 Assert.NotNull(info.GetRadioProperty((Radio)Enum.Parse(typeof(Radio), name)));
             Assert.Equal(Radio.BatteryVoltage, Radio.Voltage);
