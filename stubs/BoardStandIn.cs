@@ -149,7 +149,7 @@ namespace Norremex.Stubs
                 case Command.CheckPassword:
                     return Status(data.Length == 4 && BitConverter.ToInt32(data, 0) == Password);
                 case Command.AskPageRadios:
-                    return ShortBytes(Radios);
+                    return Bytes(Radios);
                 case Command.AskParameters:
                     return Converter.FloatArrayToByteArray(Parameters);
                 case Command.UpdateParameters:
@@ -179,17 +179,15 @@ namespace Norremex.Stubs
                     CalibratedVoltage = BitConverter.ToSingle(data, 0);
                     return Status(true);
                 case Command.AskFlightInfo:
-                    byte[] info = new byte[FlightInfoLength * 4];
-                    Buffer.BlockCopy(FlightInfo, 0, info, 0, info.Length);
-                    return info;
+                    return Bytes(FlightInfo);
                 default:
                     return null;
             }
         }
 
-        private static byte[] ShortBytes(short[] values)
+        private static byte[] Bytes(Array values)
         {
-            byte[] bytes = new byte[values.Length * 2];
+            byte[] bytes = new byte[Buffer.ByteLength(values)];
             Buffer.BlockCopy(values, 0, bytes, 0, bytes.Length);
             return bytes;
         }
