@@ -86,7 +86,7 @@ namespace Norremex.APSM.Pages
                     return;
                 }
 
-                if (Global.commProcess == null)
+                if (Global.commProcess == null || !Global.Config.OnConnected)
                 {
                     return;
                 }
