@@ -198,8 +198,8 @@ namespace Norremex.APSM.Struct
     {
         RecoverySuccess = 0,
         FileFormatFailed = 1,
-        UnSupportedDevice = 2,
+        UnSupportedDevice = FileFormatFailed | 2,
         UnSupportedVersion = 4,
-        DataTypeFailed = 8
+        DataTypeFailed = FileFormatFailed | 8
     }
 }
