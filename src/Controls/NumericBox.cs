@@ -53,7 +53,7 @@ namespace Norremex.Controls
         private void ShowValue()
         {
             syncing = true;
-            Text = Value.ToString(CultureInfo.InvariantCulture);
+            SetCurrentValue(TextProperty, Value.ToString(CultureInfo.InvariantCulture));
             syncing = false;
         }
     }
