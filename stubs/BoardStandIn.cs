@@ -1,7 +1,7 @@
 // Stand-in for the flight-control board, which is a device and cannot be had here. It keeps the
-// board's state and answers every request of shared/PROTOCOL.md from it, on its own thread, over a
-// Linux pseudo-terminal: PortName is the slave's path (/dev/pts/N), which the program opens with
-// SerialPort exactly as it opens a COM port.
+// board's state and answers every request in the frame of src/Communication/Packet.cs from it, on
+// its own thread, over a Linux pseudo-terminal: PortName is the slave's path (/dev/pts/N), which
+// the program opens with SerialPort exactly as it opens a COM port.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

@@ -58,7 +58,7 @@ namespace Norremex.Tests
 
         /// <summary>
         /// The pages read their slot back from each control's name (or a FlagLabel's Source);
-        /// every such name must stand for the slot that PARAMS.md gives it.
+        /// every such name must stand for the slot that the tables of src/APSM/Struct/Informations.cs give it.
         /// </summary>
         [Theory]
         [InlineData("PowerOffEnable", 0, 1)]
