@@ -83,6 +83,7 @@ namespace Norremex.Communication
             if (tReturn.Length != 1)
             {
                 Log.ToConsole(LogMsgType.Error, "Return Data Length Failed : " + tReturn.Length + " ; at Norremex.APSM.CommunicationProcess.AskPacketSize");
+                return false;
             }
             if (tReturn[0] == 1)
                 return true;
@@ -92,8 +93,8 @@ namespace Norremex.Communication
         }
 
         /// <summary>
-        /// Returns -1 when there is no reply. Otherwise the first two reply bytes are read as a
-        /// 16-bit value.
+        /// Returns -1 when there is no reply or it is not two bytes long. Otherwise the two reply
+        /// bytes are read as a 16-bit value.
         /// </summary>
         public short AskPacketSize()
         {
@@ -102,6 +103,7 @@ namespace Norremex.Communication
             if (tPktSize.Length != 2)
             {
                 Log.ToConsole(LogMsgType.Error, "Return Data Length Failed : " + tPktSize.Length + " ; at Norremex.APSM.CommunicationProcess.AskPacketSize");
+                return -1;
             }
             return BitConverter.ToInt16(tPktSize, 0);
         }
@@ -199,6 +201,7 @@ namespace Norremex.Communication
             if(tResp.Length != 1)
             {
                 Log.ToConsole(LogMsgType.Error, "Return Data Length Failed : " + tResp.Length +" ; at Norremex.CommunicationProcess.Update , Command : "+command);
+                return false;
             }
             if (tResp[0] == 1)
                 return true;
