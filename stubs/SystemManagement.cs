@@ -20,6 +20,8 @@ namespace System.Management
     public class ManagementBaseObject
     {
         public object this[string propertyName] { get { return null; } }
+
+        public void Dispose() { }
     }
 
     public class ManagementObjectCollection : IEnumerable<ManagementBaseObject>
@@ -27,6 +29,8 @@ namespace System.Management
         public IEnumerator<ManagementBaseObject> GetEnumerator() { return new List<ManagementBaseObject>().GetEnumerator(); }
 
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
+        public void Dispose() { }
     }
 
     public class ManagementObjectSearcher
@@ -35,6 +39,8 @@ namespace System.Management
 
         /// <summary>No WMI here: no device matches.</summary>
         public ManagementObjectCollection Get() { return new ManagementObjectCollection(); }
+
+        public void Dispose() { }
     }
 
     public class WqlEventQuery
@@ -51,6 +57,8 @@ namespace System.Management
     public class ManagementEventWatcher
     {
         public ManagementEventWatcher(WqlEventQuery query) { }
+
+        public WqlEventQuery Query { get; set; }
 
 #pragma warning disable 67 // no removal is ever reported here
         public event EventArrivedEventHandler EventArrived;

@@ -31,6 +31,8 @@ namespace Norremex.Communication {
             }
             set {
                 this.Comport.PortName = value;
+                // The removal watcher follows the port, so that its device is the one reported.
+                removal.Query = new WqlEventQuery("__InstanceDeletionEvent", TimeSpan.FromSeconds(2), "TargetInstance ISA 'Win32_PnPEntity' AND TargetInstance.Name LIKE '%(" + EscapeWql(value) + ")'");
             }
         }
         public bool IsOpen {
@@ -79,8 +81,11 @@ namespace Norremex.Communication {
                             }
                         }
                     }
+                    device.Dispose();
                 }
+                collection.Dispose();
             }
+            searcher.Dispose();
 
             return deviceList.ToArray();
 
