@@ -31,11 +31,11 @@ namespace Norremex.APSM.Pages
         {
             string newPW = pwEnterNew.Password;
             int PW;
-            // The password must be exactly 4 characters, match the confirmation and parse as an
-            // integer. For example, "0123" is sent as 123.
+            // The password must be exactly 4 digits and match the confirmation. For example, "0123"
+            // is sent as 123.
             if (newPW.Length != 4 ||
                 !newPW.Equals(pwConfirm.Password) ||
-                !Int32.TryParse(newPW, out PW))
+                !Int32.TryParse(newPW, System.Globalization.NumberStyles.None, null, out PW))
             {
                 txtEnterFailed.Visibility = Visibility.Visible;
                 return;
