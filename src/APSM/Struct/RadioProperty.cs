@@ -102,7 +102,7 @@ namespace Norremex.APSM.Struct
         public bool Equals(Property p)
         {
             if (p == null) return false;
-            return this.Value.Equals(p.Value);
+            return this.Value == p.Value;
         }
     }
 }
