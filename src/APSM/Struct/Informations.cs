@@ -311,6 +311,7 @@ namespace Norremex.APSM.Struct
             parameters[(int)Param.Azimuth].SetDefaultIdx(type);
             parameters[(int)Param.Distance].SetDefaultIdx(type);
             parameters[(int)Param.Angle].SetDefaultIdx(type);
+            parameters[(int)Param.RotorTimeConstant].SetDefaultIdx(type);
             parameters[(int)Param.MotorTimeConstant].SetDefaultIdx(type);
         }
 
