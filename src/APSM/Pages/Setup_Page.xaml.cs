@@ -86,8 +86,14 @@ namespace Norremex.APSM.Pages
                 System.IO.FileStream fs = System.IO.File.Create(strFileFullPath);
                 System.IO.BinaryWriter bw = new System.IO.BinaryWriter(fs);
 
-                bw.Write(levelData);
-                bw.Close();
+                try
+                {
+                    bw.Write(levelData);
+                }
+                finally
+                {
+                    bw.Close();
+                }
             }
             e.Handled=true;
             
@@ -105,8 +111,15 @@ namespace Norremex.APSM.Pages
                 System.IO.FileStream fs = System.IO.File.OpenRead(strFileFullPath);
                 System.IO.BinaryReader br = new System.IO.BinaryReader(fs);
                 
-                byte[] data = br.ReadBytes((int)fs.Length);
-                br.Close();
+                byte[] data;
+                try
+                {
+                    data = br.ReadBytes((int)fs.Length);
+                }
+                finally
+                {
+                    br.Close();
+                }
 
                 FileRecoveryState state = Global.RecoverDatas(DataType.APSMData, data);
                 // FileFormatFailed is tested as a flag bit, so it wins even when combined with
