@@ -189,22 +189,27 @@ namespace Norremex.Languages
 				string dir = String.Format("{0}\\{1}\\{2}.{3}.xml", Environment.CurrentDirectory, _languageFolder, _resourcePrefix, languageInfo.Name);
 
 				//Create a new fileStream
-				FileStream stream = new FileStream(dir, FileMode.Open);
+				FileStream stream = new FileStream(dir, FileMode.Open, FileAccess.Read);
 
 				//Create a new xmlDocument
 				XmlDocument doc = new XmlDocument();
 				// With no resolver, external DTDs and entities in the language file are not
 				// fetched.
 				doc.XmlResolver = null;
-				doc.Load(stream);
+				try
+				{
+					doc.Load(stream);
+				}
+				finally
+				{
+					//Dispose the instance of stream
+					stream.Dispose();
+				}
 
 
 				//Change the XmlDataProvider.Document
 				{
 					LanguageProvider.Document = doc;
-
-					//Dispose the instance of stream
-					stream.Dispose();
 
 					//save the last user configuration
 					Norremex.APSM.Properties.Settings.Default.DefaultLanguage = languageInfo.Name;
