@@ -45,18 +45,17 @@ namespace Norremex.Languages
 				if (Directory.Exists(dir))
 				{
 					Log.ToConsole(LogMsgType.Normal, "語系檔資料夾 : " + dir);
-					// The prefix is matched against the full path, including the folder names,
-					// while the extension check ignores case.
-					List<string> files = Directory.GetFiles(dir).Where(s => s.Contains(_resourcePrefix) && s.ToLower().EndsWith("xml")).ToList();
+					// The file name must start with the prefix; the extension check ignores case.
+					List<string> files = Directory.GetFiles(dir).Where(s => Path.GetFileName(s).StartsWith(_resourcePrefix) && s.ToLower().EndsWith("xml")).ToList();
 					Log.ToConsole(LogMsgType.Normal, "資料夾內檔案數量 : " + files.Count);
 					string name;
 					foreach (string file in files)
 					{
 						try
 						{
-							// Example: "...\Languages\Lang.en-US.xml" loses ".xml", and the text
-							// after the last dot gives "en-US".
-							name = file.Replace(".xml", "");
+							// Example: "...\Languages\Lang.en-US.xml" loses its extension, and the
+							// text after the last dot gives "en-US".
+							name = Path.GetFileNameWithoutExtension(file);
 							name = name.Substring(name.LastIndexOf(".") + 1);
 							Log.ToConsole(LogMsgType.Normal, "檔案 : " + name);
 							languageInfo = LanguageInfo.GetLanguageInfo(name);//找不到的話，回傳noen
@@ -104,6 +103,11 @@ namespace Norremex.Languages
 					Norremex.APSM.Properties.Settings.Default.DefaultLanguage = SelectedLanguage.Name;
 					Norremex.APSM.Properties.Settings.Default.Save();
 				}
+			}
+			else if (_supportedLanguages.Count > 0)
+			{
+				// A later instance shows the language that is already applied and saved.
+				selectedLanguage = LanguageInfo.GetLanguageInfo(Norremex.APSM.Properties.Settings.Default.DefaultLanguage);
 			}
 		}
 
