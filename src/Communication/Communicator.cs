@@ -32,7 +32,7 @@ namespace Norremex.Communication {
             set {
                 this.Comport.PortName = value;
                 // The removal watcher follows the port, so that its device is the one reported.
-                removal.Query = new WqlEventQuery("__InstanceDeletionEvent", TimeSpan.FromSeconds(2), "TargetInstance ISA 'Win32_PnPEntity' AND TargetInstance.Name LIKE '%(" + EscapeWql(value) + ")'");
+                removal.Query = RemovalQuery(value);
             }
         }
         public bool IsOpen {
@@ -90,6 +90,9 @@ namespace Norremex.Communication {
             return deviceList.ToArray();
 
 		}
+        private static WqlEventQuery RemovalQuery(string portName) {
+            return new WqlEventQuery("__InstanceDeletionEvent", TimeSpan.FromSeconds(2), "TargetInstance ISA 'Win32_PnPEntity' AND TargetInstance.Name LIKE '%(" + EscapeWql(portName) + ")'");
+        }
         private static string EscapeWql(string value) {
             if (value == null) {
                 return value;
@@ -112,7 +115,7 @@ namespace Norremex.Communication {
             this.commDelegateObj = commDelegateObj;
 
             //取得繫結到comport的USB設備移除時發生的事件
-            WqlEventQuery VideoCameraEvent = new WqlEventQuery("__InstanceDeletionEvent", TimeSpan.FromSeconds(2), "TargetInstance ISA 'Win32_PnPEntity' AND TargetInstance.Name LIKE '%(" + EscapeWql(Comport.PortName) + ")'");
+            WqlEventQuery VideoCameraEvent = RemovalQuery(Comport.PortName);
             removal = new ManagementEventWatcher(VideoCameraEvent);
             removal.EventArrived += DeviceRemoveEvent;
 		}
