@@ -86,7 +86,7 @@ namespace Norremex.APSM
             Additional_Frame.Content = new Norremex.APSM.Pages.Additional_Page();
 
 
-            Norremex.Global.Config.Main_PageNo = 1;
+            Norremex.Global.Config.Main_PageNo = (float)MainFramePage.Home;
 
             SearchDeviceTimer = new DispatcherTimer();
             // The search tick runs once a second. A scan still running from an earlier tick is
@@ -114,7 +114,7 @@ namespace Norremex.APSM
             Norremex.Communication.Log.ToConsole(Norremex.Communication.LogMsgType.Normal, "************* 開始運行 ************* at Window_Loaded");
             if (Norremex.APSM.Properties.Settings.Default.ShowDisclaimer)
             {
-                Norremex.Global.Config.Main_PageNo = 0;
+                Norremex.Global.Config.Main_PageNo = (float)MainFramePage.Disclaimer;
             }
             else
             {
@@ -207,7 +207,7 @@ namespace Norremex.APSM
             // 判斷 Page 是否為連線上的 Page, 然後將該 Page 跳轉到 Home 首頁
             if (Norremex.Global.Config.OnConnected)
             {
-                Norremex.Global.Config.Main_PageNo = 1;
+                Norremex.Global.Config.Main_PageNo = (float)MainFramePage.Home;
                 Norremex.Global.Config.AdditionalFrameVisibility = Visibility.Collapsed;
                 Norremex.Global.Config.OnConnected = false;
             }
@@ -275,9 +275,9 @@ namespace Norremex.APSM
                 if (Global.commProcess.AskParameters())
                 {
                     // 更新介面顯示
-                    if (Norremex.Global.Config.Main_PageNo != 1)
+                    if (Norremex.Global.Config.Main_PageNo != (float)MainFramePage.Home)
                     {
-                        Norremex.Global.Config.Main_PageNo = 1;
+                        Norremex.Global.Config.Main_PageNo = (float)MainFramePage.Home;
                     }
                     Norremex.Global.Config.OnConnected = true;
                     Norremex.Global.Config.SearchingPanelVisibility = Visibility.Collapsed;

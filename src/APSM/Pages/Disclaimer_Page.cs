@@ -34,7 +34,7 @@ namespace Norremex.APSM.Pages
             // Throws if the constructor was given null.
             GoDelegateObj();
 
-            Global.Config.Main_PageNo = 1;
+            Global.Config.Main_PageNo = (float)MainFramePage.Home;
         }
     }
 }

@@ -50,8 +50,8 @@ namespace Norremex.APSM.Pages
             }
             // The offline message only warns; setup still opens afterwards. The setup page index
             // is reset before the main page switches to setup.
-            Global.Config.Setup_PageNo = 0;
-            Global.Config.Main_PageNo = 2;
+            Global.Config.Setup_PageNo = (float)Setup_FramePage.APSM;
+            Global.Config.Main_PageNo = (float)MainFramePage.Setup;
             
         }
     }
