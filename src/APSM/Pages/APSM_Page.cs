@@ -37,22 +37,22 @@ namespace Norremex.APSM.Pages
             // This is two-way, so clicking a ball sets APSM_PageNo. The items are Single, so the
             // value must be a float to select a ball.
             Global.setBinding(lbPageBallList, ListBox.SelectedValueProperty, Global.Config, "APSM_PageNo", BindingMode.TwoWay);
-            MultiBinding converter = new MultiBinding()
+            MultiBinding multiBinding = new MultiBinding()
             {
                 Mode = BindingMode.OneWay,
                 Converter = new Converters.SwitchConverter()
             };
-            converter.Bindings.Add(new Binding("APSM_PageNo") { Source = Global.Config });
-            converter.Bindings.Add(new Binding() { Source = page[0], Mode = BindingMode.OneWay });
-            converter.Bindings.Add(new Binding() { Source = page[1], Mode = BindingMode.OneWay });
-            converter.Bindings.Add(new Binding() { Source = page[2], Mode = BindingMode.OneWay });
-            converter.Bindings.Add(new Binding() { Source = page[3], Mode = BindingMode.OneWay });
-            converter.Bindings.Add(new Binding() { Source = page[4], Mode = BindingMode.OneWay });
-            converter.Bindings.Add(new Binding() { Source = page[5], Mode = BindingMode.OneWay });
-            converter.Bindings.Add(new Binding() { Source = page[6], Mode = BindingMode.OneWay });
-            converter.Bindings.Add(new Binding() { Source = page[7], Mode = BindingMode.OneWay });
-            converter.Bindings.Add(new Binding() { Source = page[8], Mode = BindingMode.OneWay });
-            APSM_Frame.SetBinding(ContentControl.ContentProperty, converter);
+            multiBinding.Bindings.Add(new Binding("APSM_PageNo") { Source = Global.Config });
+            multiBinding.Bindings.Add(new Binding() { Source = page[0], Mode = BindingMode.OneWay });
+            multiBinding.Bindings.Add(new Binding() { Source = page[1], Mode = BindingMode.OneWay });
+            multiBinding.Bindings.Add(new Binding() { Source = page[2], Mode = BindingMode.OneWay });
+            multiBinding.Bindings.Add(new Binding() { Source = page[3], Mode = BindingMode.OneWay });
+            multiBinding.Bindings.Add(new Binding() { Source = page[4], Mode = BindingMode.OneWay });
+            multiBinding.Bindings.Add(new Binding() { Source = page[5], Mode = BindingMode.OneWay });
+            multiBinding.Bindings.Add(new Binding() { Source = page[6], Mode = BindingMode.OneWay });
+            multiBinding.Bindings.Add(new Binding() { Source = page[7], Mode = BindingMode.OneWay });
+            multiBinding.Bindings.Add(new Binding() { Source = page[8], Mode = BindingMode.OneWay });
+            APSM_Frame.SetBinding(ContentControl.ContentProperty, multiBinding);
         }
 
         private void Page_Loaded(object sender, System.Windows.RoutedEventArgs e)

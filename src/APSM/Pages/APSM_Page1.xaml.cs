@@ -34,7 +34,7 @@ namespace Norremex.APSM.Pages
         private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             System.Windows.Controls.ListBox selector = (System.Windows.Controls.ListBox)sender;
-            Param PARAM = (Param)Enum.Parse(typeof(Param), selector.Name);
+            Param param = (Param)Enum.Parse(typeof(Param), selector.Name);
 
             // Without a connection, the new selection stays in the UI only and nothing is sent.
             if (Global.commProcess == null || !Global.Config.OnConnected)
@@ -42,26 +42,26 @@ namespace Norremex.APSM.Pages
 
             // SelectedValue must hold a boxed float or the cast throws. The change is sent only
             // when the selection equals the stored UIValue; otherwise the event is ignored.
-            if ((float)selector.SelectedValue != Global.Informations.GetParameterProperty(PARAM).UIValue)
+            if ((float)selector.SelectedValue != Global.Informations.GetParameterProperty(param).UIValue)
                 return;
 
             Log.ToConsole(LogMsgType.Outgoing, "ListBox_SelectionChanged " + selector.Name + " : " + selector.SelectedValue);
-            Global.commProcess.UpdateParameter(PARAM);
+            Global.commProcess.UpdateParameter(param);
         }
 
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             System.Windows.Controls.ComboBox combobox = (System.Windows.Controls.ComboBox)sender;
-            Param PARAM = (Param)Enum.Parse(typeof(Param), combobox.Name);
+            Param param = (Param)Enum.Parse(typeof(Param), combobox.Name);
 
             if (Global.commProcess == null || !Global.Config.OnConnected)
                 return;
 
-            if ((float)combobox.SelectedValue != Global.Informations.GetParameterProperty(PARAM).UIValue)
+            if ((float)combobox.SelectedValue != Global.Informations.GetParameterProperty(param).UIValue)
                 return;
 
             Log.ToConsole(LogMsgType.Outgoing, "ComboBox_SelectionChanged " + combobox.Name + " : " + combobox.SelectedValue);
-            Global.commProcess.UpdateParameter(PARAM);
+            Global.commProcess.UpdateParameter(param);
         }
         #endregion
 

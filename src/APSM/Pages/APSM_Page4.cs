@@ -24,21 +24,21 @@ namespace Norremex.APSM.Pages
 
         private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            Struct.Param p2;
+            Struct.Param param;
             ListBox lbx = (ListBox)sender;
             // The control's x:Name must match a Struct.Param member name, or Enum.Parse throws.
-            p2 = (Struct.Param)Enum.Parse(typeof(Struct.Param), lbx.Name);
+            param = (Struct.Param)Enum.Parse(typeof(Struct.Param), lbx.Name);
 
             if (Global.commProcess == null || Global.Config.OnConnected == false) return;
 
             // Only sends when the selection matches the UI value held for the parameter.
             // SelectedValue must be a boxed Single, since the unboxing cast throws on any other
             // type or on null.
-            if ((Single)lbx.SelectedValue != Global.Informations.GetParameterProperty(p2).UIValue) return;
+            if ((Single)lbx.SelectedValue != Global.Informations.GetParameterProperty(param).UIValue) return;
 
             Log.ToConsole(LogMsgType.Outgoing, "ListBox_SelectionChanged " + lbx.Name + " : " + lbx.SelectedValue);
 
-            Global.commProcess.UpdateParameter(p2);
+            Global.commProcess.UpdateParameter(param);
         }
 
         private void Slider_UserValueChanged(object sender, RoutedEventArgs e)
@@ -57,17 +57,17 @@ namespace Norremex.APSM.Pages
 
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            Struct.Param p2;
+            Struct.Param param;
             ComboBox cbx = (ComboBox)sender;
-            p2 = (Struct.Param)Enum.Parse(typeof(Struct.Param), cbx.Name);
+            param = (Struct.Param)Enum.Parse(typeof(Struct.Param), cbx.Name);
 
             if (Global.commProcess == null || Global.Config.OnConnected == false) return;
 
-            if ((Single)cbx.SelectedValue != Global.Informations.GetParameterProperty(p2).UIValue) return;
+            if ((Single)cbx.SelectedValue != Global.Informations.GetParameterProperty(param).UIValue) return;
             
             Log.ToConsole(LogMsgType.Outgoing, "ComboBox_SelectionChanged " + cbx.Name + " : " + cbx.SelectedValue);
 
-            Global.commProcess.UpdateParameter(p2);
+            Global.commProcess.UpdateParameter(param);
         }
 
         private void hyperlink_Click(object sender, RoutedEventArgs e)

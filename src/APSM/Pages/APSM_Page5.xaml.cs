@@ -45,10 +45,10 @@ namespace Norremex.APSM.Pages
         #region Event
         private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ListBox Sender = (ListBox)sender;
+            ListBox listBox = (ListBox)sender;
             // The control's x:Name must match a Param member exactly, or Enum.Parse throws.
             // Renaming a control in XAML breaks this.
-            Norremex.APSM.Struct.Param param = (Norremex.APSM.Struct.Param)Enum.Parse(typeof(Norremex.APSM.Struct.Param), Sender.Name);
+            Norremex.APSM.Struct.Param param = (Norremex.APSM.Struct.Param)Enum.Parse(typeof(Norremex.APSM.Struct.Param), listBox.Name);
 
             // Nothing is sent before verification completes, or after loseConnected clears
             // OnConnected.
@@ -56,19 +56,19 @@ namespace Norremex.APSM.Pages
             if (!Global.Config.OnConnected) return;
             // SelectedValue must be a boxed float, because unboxing null or any other type throws.
             // A value that differs from the stored UIValue returns without sending.
-            if ((float)Sender.SelectedValue != Global.Informations.GetParameterProperty(param).UIValue) return;
+            if ((float)listBox.SelectedValue != Global.Informations.GetParameterProperty(param).UIValue) return;
             
-            Norremex.Communication.Log.ToConsole(Norremex.Communication.LogMsgType.Outgoing, "ListBox_SelectionChanged " + Sender.Name + " : " + Sender.SelectedValue);
+            Norremex.Communication.Log.ToConsole(Norremex.Communication.LogMsgType.Outgoing, "ListBox_SelectionChanged " + listBox.Name + " : " + listBox.SelectedValue);
             Global.commProcess.UpdateParameter(param);
         }
 
         private void Slider_UserValueChanged(object sender, RoutedEventArgs e)
         {
-            Slider Sender = (Slider)sender;
-            Norremex.APSM.Struct.Param param = (Norremex.APSM.Struct.Param)Enum.Parse(typeof(Norremex.APSM.Struct.Param), Sender.Name);
+            Slider slider = (Slider)sender;
+            Norremex.APSM.Struct.Param param = (Norremex.APSM.Struct.Param)Enum.Parse(typeof(Norremex.APSM.Struct.Param), slider.Name);
 
             // This logs before the connection checks, so it logs even when nothing is sent.
-            Norremex.Communication.Log.ToConsole(Norremex.Communication.LogMsgType.Outgoing, "Slider_UserValueChanged " + Sender.Name + " : " + Sender.Value);
+            Norremex.Communication.Log.ToConsole(Norremex.Communication.LogMsgType.Outgoing, "Slider_UserValueChanged " + slider.Name + " : " + slider.Value);
             
             if (Global.commProcess == null) return;
             if (!Global.Config.OnConnected) return;
@@ -78,14 +78,14 @@ namespace Norremex.APSM.Pages
 
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboBox Sender = (ComboBox)sender;
-            Norremex.APSM.Struct.Param param = (Norremex.APSM.Struct.Param)Enum.Parse(typeof(Norremex.APSM.Struct.Param), Sender.Name);
+            ComboBox comboBox = (ComboBox)sender;
+            Norremex.APSM.Struct.Param param = (Norremex.APSM.Struct.Param)Enum.Parse(typeof(Norremex.APSM.Struct.Param), comboBox.Name);
 
             if (Global.commProcess == null) return;
             if (!Global.Config.OnConnected) return;
-            if ((float)Sender.SelectedValue != Global.Informations.GetParameterProperty(param).UIValue) return;
+            if ((float)comboBox.SelectedValue != Global.Informations.GetParameterProperty(param).UIValue) return;
             
-            Norremex.Communication.Log.ToConsole(Norremex.Communication.LogMsgType.Outgoing, "ComboBox_SelectionChanged " + Sender.Name + " : " + Sender.SelectedValue);
+            Norremex.Communication.Log.ToConsole(Norremex.Communication.LogMsgType.Outgoing, "ComboBox_SelectionChanged " + comboBox.Name + " : " + comboBox.SelectedValue);
             Global.commProcess.UpdateParameter(param);
         }
 		

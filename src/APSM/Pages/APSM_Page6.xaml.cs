@@ -49,18 +49,18 @@ namespace Norremex.APSM.Pages
         private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             System.Windows.Controls.ListBox selector = (System.Windows.Controls.ListBox)sender;
-            Param PARAM = (Param)Enum.Parse(typeof(Param), selector.Name);
+            Param param = (Param)Enum.Parse(typeof(Param), selector.Name);
 
             if (Global.commProcess == null || !Global.Config.OnConnected)
                 return;
 
             // This is an unboxing cast, so SelectedValue must be a boxed float. The update is sent
             // only when it equals the stored UIValue.
-            if ((float)selector.SelectedValue != Global.Informations.GetParameterProperty(PARAM).UIValue)
+            if ((float)selector.SelectedValue != Global.Informations.GetParameterProperty(param).UIValue)
                 return;
 
             Log.ToConsole(LogMsgType.Outgoing, "ListBox_SelectionChanged " + selector.Name + " : " + selector.SelectedValue);
-            Global.commProcess.UpdateParameter(PARAM);
+            Global.commProcess.UpdateParameter(param);
         }
 
         /// <summary>
@@ -70,30 +70,30 @@ namespace Norremex.APSM.Pages
         private void Slider_UserValueChanged(object sender, RoutedEventArgs e)
         {
             System.Windows.Controls.Slider slider = (System.Windows.Controls.Slider)sender;
-            Param PARAM = (Param)Enum.Parse(typeof(Param), slider.Name);
+            Param param = (Param)Enum.Parse(typeof(Param), slider.Name);
             Log.ToConsole(LogMsgType.Outgoing, "Slider_UserValueChanged " + slider.Name + " : " + slider.Value);
 
             if (Global.commProcess == null || !Global.Config.OnConnected)
                 return;
 
-            Global.commProcess.UpdateParameter(PARAM);
+            Global.commProcess.UpdateParameter(param);
         }
 
         private void NumericBox_LostFocus(object sender, RoutedEventArgs e)
         {
             Norremex.Controls.NumericBox numericbox = (Norremex.Controls.NumericBox)sender;
-            Param PARAM = (Param)Enum.Parse(typeof(Param), numericbox.Name);
+            Param param = (Param)Enum.Parse(typeof(Param), numericbox.Name);
 
             if (Global.commProcess == null || !Global.Config.OnConnected)
                 return;
 
             // UIValue is written only while connected, so a value typed offline is not stored
             // here. It is set before UpdateParameter, which receives only the parameter id.
-            Global.Informations.GetParameterProperty(PARAM).UIValue = (float)numericbox.Value;
+            Global.Informations.GetParameterProperty(param).UIValue = (float)numericbox.Value;
 
             // The second value in the log is UIValue read back after the float conversion.
-            Log.ToConsole(LogMsgType.Outgoing, "NumericBox_LostFocus " + numericbox.Name + " : " + numericbox.Value + " " + Global.Informations.GetParameterProperty(PARAM).UIValue);
-            Global.commProcess.UpdateParameter(PARAM);
+            Log.ToConsole(LogMsgType.Outgoing, "NumericBox_LostFocus " + numericbox.Name + " : " + numericbox.Value + " " + Global.Informations.GetParameterProperty(param).UIValue);
+            Global.commProcess.UpdateParameter(param);
         }
 
         /// <summary>
@@ -102,16 +102,16 @@ namespace Norremex.APSM.Pages
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             System.Windows.Controls.ComboBox combobox = (System.Windows.Controls.ComboBox)sender;
-            Param PARAM = (Param)Enum.Parse(typeof(Param), combobox.Name);
+            Param param = (Param)Enum.Parse(typeof(Param), combobox.Name);
 
             if (Global.commProcess == null || !Global.Config.OnConnected)
                 return;
 
-            if ((float)combobox.SelectedValue != Global.Informations.GetParameterProperty(PARAM).UIValue)
+            if ((float)combobox.SelectedValue != Global.Informations.GetParameterProperty(param).UIValue)
                 return;
 
             Log.ToConsole(LogMsgType.Outgoing, "ComboBox_SelectionChanged " + combobox.Name + " : " + combobox.SelectedValue);
-            Global.commProcess.UpdateParameter(PARAM);
+            Global.commProcess.UpdateParameter(param);
         }
 
         /// <summary>

@@ -94,9 +94,9 @@ namespace Norremex.APSM.Pages
 
         private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ListBox temp = (ListBox)sender;
+            ListBox listBox = (ListBox)sender;
             // The control's Name must match a Param member name exactly, or Enum.Parse throws.
-            Param targetParam = (Param)Enum.Parse(typeof(Param), temp.Name);
+            Param targetParam = (Param)Enum.Parse(typeof(Param), listBox.Name);
 
             if (Global.commProcess == null ||
                 !Global.Config.OnConnected)
@@ -104,27 +104,27 @@ namespace Norremex.APSM.Pages
 
             // SelectedValue must be a boxed float, or this cast throws. The parameter is sent only
             // when the selection equals the stored UIValue.
-            if (((float)temp.SelectedValue) != Global.Informations.GetParameterProperty(targetParam).UIValue)
+            if (((float)listBox.SelectedValue) != Global.Informations.GetParameterProperty(targetParam).UIValue)
                 return;
 
-            Log.ToConsole(LogMsgType.Outgoing, "ListBox_SelectionChanged " + temp.Name + " : " + temp.SelectedValue);
+            Log.ToConsole(LogMsgType.Outgoing, "ListBox_SelectionChanged " + listBox.Name + " : " + listBox.SelectedValue);
             Global.commProcess.UpdateParameter(targetParam);
         }
 
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboBox temp = (ComboBox)sender;
+            ComboBox comboBox = (ComboBox)sender;
             // As with the list box, the combo box Name must be a Param member name.
-            Param targetParam = (Param)Enum.Parse(typeof(Param), temp.Name);
+            Param targetParam = (Param)Enum.Parse(typeof(Param), comboBox.Name);
 
             if (Global.commProcess == null ||
                 !Global.Config.OnConnected)
                 return;
 
-            if (((float)temp.SelectedValue) != Global.Informations.GetParameterProperty(targetParam).UIValue)
+            if (((float)comboBox.SelectedValue) != Global.Informations.GetParameterProperty(targetParam).UIValue)
                 return;
 
-            Log.ToConsole(LogMsgType.Outgoing, "ComboBox_SelectionChanged " + temp.Name + " : " + temp.SelectedValue);
+            Log.ToConsole(LogMsgType.Outgoing, "ComboBox_SelectionChanged " + comboBox.Name + " : " + comboBox.SelectedValue);
             Global.commProcess.UpdateParameter(targetParam);
         }
 

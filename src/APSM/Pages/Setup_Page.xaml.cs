@@ -73,7 +73,7 @@ namespace Norremex.APSM.Pages
             }
             // The snapshot is taken at click time, before the dialog, so it is built even if the
             // user cancels.
-            byte[] levelData = Global.BackupDatas(DataType.APSMData);
+            byte[] backupData = Global.BackupDatas(DataType.APSMData);
             Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
             saveFileDialog.Filter = Global.xmlDocument.Document.SelectSingleNode("/Lang/Setup/ASPMFilter").InnerText;
             bool? result = saveFileDialog.ShowDialog();
@@ -88,7 +88,7 @@ namespace Norremex.APSM.Pages
 
                 try
                 {
-                    bw.Write(levelData);
+                    bw.Write(backupData);
                 }
                 finally
                 {
