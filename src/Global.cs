@@ -33,7 +33,7 @@ namespace Norremex
         /// </summary>
         private static byte[] Encode(byte[] Data)
         {
-            byte[] DataLen = BitConverter.GetBytes((Int32)Data.Length);
+            byte[] DataLen = BitConverter.GetBytes(Data.Length);
             byte[] Encrypt = new byte[Data.Length + 1];
 
             Array.Copy(Data, 0, Encrypt, 0, Data.Length);

@@ -22,7 +22,7 @@ namespace Norremex.APSM
                 // ExceptionObject need not be an Exception. Such objects are not logged.
                 if (e.ExceptionObject is Exception)
                 {
-                    Log.ToConsole(LogMsgType.Error, "CurrentDomain_UnhandledException : " + (Exception)e.ExceptionObject);
+                    Log.ToConsole(LogMsgType.Error, "CurrentDomain_UnhandledException : " + e.ExceptionObject);
                 }
             }
             catch (Exception ex)

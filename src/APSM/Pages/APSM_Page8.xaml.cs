@@ -100,18 +100,18 @@ namespace Norremex.APSM.Pages
                 // 37.5.
                 if ((float)values[0] == 0) // 0: GPS not ready
                     return -1f;
-                return (object)values[1];
+                return values[1];
             }
 
             public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
             {
                 if (!(value is float))
-                    return new object[] { (float)0, (float)0 };
+                    return new object[] { 0f, 0f };
                 // A reading of exactly -1 therefore reads back as not ready, (0, 0).
                 if ((float)value == -1)
-                    return new object[] { (float)0, (float)0 };
+                    return new object[] { 0f, 0f };
                 else
-                    return new object[] { (float)1, value }; // 1: GPS Ready
+                    return new object[] { 1f, value }; // 1: GPS Ready
             }
 
             #endregion
