@@ -60,8 +60,7 @@ namespace Norremex.Communication
         /// </summary>
         public bool? SendReset(BootState bootState)
         {
-            var Para = new[] {(byte) bootState};
-            var tReset = comm.CMD(Command.Reset, Para);
+            var tReset = comm.CMD(Command.Reset, new[] {(byte) bootState});
             if (tReset == null || tReset.Length != 1) return null;
             if (tReset[0] == 1)
             {
@@ -149,8 +148,7 @@ namespace Norremex.Communication
         /// </summary>
         public bool? SetPassword(int password)
         {
-            var bPassword = BitConverter.GetBytes(password);
-            var tReturn = comm.CMD(Command.SetPassword, bPassword);
+            var tReturn = comm.CMD(Command.SetPassword, BitConverter.GetBytes(password));
             if (tReturn == null || tReturn.Length != 1)return null;
             if (tReturn[0] == 1)
                 return true;
@@ -160,8 +158,7 @@ namespace Norremex.Communication
 
         public bool? CheckPassword(int password)
         {
-            var bPassword = BitConverter.GetBytes(password);
-            var tReturn = comm.CMD(Command.CheckPassword, bPassword);
+            var tReturn = comm.CMD(Command.CheckPassword, BitConverter.GetBytes(password));
             if (tReturn == null || tReturn.Length != 1)return null;
             if (tReturn[0] == 1)
                 return true;
@@ -251,8 +248,7 @@ namespace Norremex.Communication
         
         public bool SendRadioCalibrate(RadioCalibrate CalibrateState)
         {
-            byte[] tPara = { (byte)CalibrateState };
-            var tReturn = comm.CMD(Command.CalibrateRadio, tPara);
+            var tReturn = comm.CMD(Command.CalibrateRadio, new[] { (byte)CalibrateState });
             // Unlike the reset and password calls, no reply and a refusal both return false here.
             // The same holds for the motor test and voltage calibration.
             if (tReturn == null || tReturn.Length != 1) return false;
@@ -264,8 +260,7 @@ namespace Norremex.Communication
         }
         public bool SendMotorTest(MotorTest motorTestState)
         {
-            byte[] tPara = { (byte)motorTestState };
-            var tReturn = comm.CMD(Command.MotorTest, tPara);
+            var tReturn = comm.CMD(Command.MotorTest, new[] { (byte)motorTestState });
             if (tReturn == null || tReturn.Length != 1)
                 return false;
             if (tReturn[0] == 1)
@@ -278,8 +273,7 @@ namespace Norremex.Communication
         public bool SendVoltageCalibrate(float voltage)
         {
             // The voltage goes out as a single float.
-            byte[] tPara = Converter.FloatArrayToByteArray(new float[] { voltage });
-            var tReturn = comm.CMD(Command.VoltageCalibrate, tPara);
+            var tReturn = comm.CMD(Command.VoltageCalibrate, Converter.FloatArrayToByteArray(new float[] { voltage }));
             if (tReturn == null || tReturn.Length != 1)
                 return false;
             if (tReturn[0] == 1)

@@ -115,8 +115,7 @@ namespace Norremex.Communication {
             this.commDelegateObj = commDelegateObj;
 
             //取得繫結到comport的USB設備移除時發生的事件
-            WqlEventQuery VideoCameraEvent = RemovalQuery(Comport.PortName);
-            removal = new ManagementEventWatcher(VideoCameraEvent);
+            removal = new ManagementEventWatcher(RemovalQuery(Comport.PortName));
             removal.EventArrived += DeviceRemoveEvent;
 		}
 		/// Open

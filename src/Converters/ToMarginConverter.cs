@@ -23,17 +23,14 @@ namespace Norremex.Converters
             // casting truncates: index 3 with width 50.25 gives 100.9, so left is 100.
             double left = (int)((index - 1) * width + 0.4);
             
-            Thickness margin = new Thickness(left, 0, 0, 0);
-            return margin;
+            return new Thickness(left, 0, 0, 0);
         }
 
         public object[] ConvertBack(Object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
         {
             if (!(value is Thickness)) return new object[] { 0d, 0d };
-            double num = 0;
             Thickness margin = (Thickness)value;
-            num = margin.Left;
-            return new object[] { num, num };
+            return new object[] { margin.Left, margin.Left };
         }
 
     }

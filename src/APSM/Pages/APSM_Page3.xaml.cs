@@ -94,8 +94,7 @@ namespace Norremex.APSM.Pages
             // return null and InnerText throw.
             string caption = Global.xmlDocument.Document.SelectSingleNode("/Lang/APSM_3/MultiRotorType/Tip/Title").InnerText;
             string messageBoxText = Global.xmlDocument.Document.SelectSingleNode("/Lang/APSM_3/MultiRotorType/Tip/Content").InnerText;
-            MessageBoxButton button = MessageBoxButton.YesNo;
-            MessageBoxResult result = MessageBox.Show(messageBoxText, caption, button);
+            MessageBoxResult result = MessageBox.Show(messageBoxText, caption, MessageBoxButton.YesNo);
             switch (result)
             {
                 case MessageBoxResult.Yes:

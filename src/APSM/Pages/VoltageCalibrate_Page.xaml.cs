@@ -42,8 +42,7 @@ namespace Norremex.APSM.Pages
         {
             float value = (float)this.numVoltage.Value;
             // On failure the frame stays open, so the user can change the value and send again.
-            bool Succeeded = Global.commProcess.SendVoltageCalibrate(value);
-            if (Succeeded)
+            if (Global.commProcess.SendVoltageCalibrate(value))
             {
                 Global.Config.AdditionalFrameVisibility = Visibility.Collapsed;
                 return;
