@@ -34,48 +34,48 @@ namespace Norremex
         private static byte[] Encode(byte[] Data)
         {
             byte[] DataLen = BitConverter.GetBytes(Data.Length);
-            byte[] Encrypt = new byte[Data.Length + 1];
+            byte[] HashInput = new byte[Data.Length + 1];
 
-            Array.Copy(Data, 0, Encrypt, 0, Data.Length);
+            Array.Copy(Data, 0, HashInput, 0, Data.Length);
             // The hash covers the data plus one trailing 'F' byte that is not stored; Decode must
             // append the same byte or every file fails the check.
-            Encrypt[Encrypt.Length - 1] = (byte)'F';
+            HashInput[HashInput.Length - 1] = (byte)'F';
 
             SHA1 sha = new SHA1CryptoServiceProvider();
-            byte[] CheckSum = sha.ComputeHash(Encrypt);
+            byte[] CheckSum = sha.ComputeHash(HashInput);
 
-            byte[] EncryptedData = new byte[DataLen.Length + Data.Length + CheckSum.Length];
-            Array.Copy(DataLen, 0, EncryptedData, 0, 4);
-            Array.Copy(Data, 0, EncryptedData, 4, Data.Length);
-            Array.Copy(CheckSum, 0, EncryptedData, Data.Length + 4, CheckSum.Length);
+            byte[] EncodedData = new byte[DataLen.Length + Data.Length + CheckSum.Length];
+            Array.Copy(DataLen, 0, EncodedData, 0, 4);
+            Array.Copy(Data, 0, EncodedData, 4, Data.Length);
+            Array.Copy(CheckSum, 0, EncodedData, Data.Length + 4, CheckSum.Length);
 
-            return EncryptedData;
+            return EncodedData;
         }
 
         /// <summary>
         /// Returns null only when the stored checksum differs from the recomputed one; a buffer
         /// under 4 bytes, or shorter than its length field claims, throws instead.
         /// </summary>
-        private static byte[] Decode(byte[] EncryptedData)
+        private static byte[] Decode(byte[] EncodedData)
         {
-            Int32 DataLen = BitConverter.ToInt32(EncryptedData, 0);
+            Int32 DataLen = BitConverter.ToInt32(EncodedData, 0);
 
             // get data
             byte[] Data = new byte[DataLen];
-            Array.Copy(EncryptedData, 4, Data, 0, DataLen);
+            Array.Copy(EncodedData, 4, Data, 0, DataLen);
 
             // get checksum
-            byte[] CheckSum = new byte[EncryptedData.Length - DataLen - 4];
-            Array.Copy(EncryptedData, Data.Length + 4, CheckSum, 0, CheckSum.Length);
+            byte[] CheckSum = new byte[EncodedData.Length - DataLen - 4];
+            Array.Copy(EncodedData, Data.Length + 4, CheckSum, 0, CheckSum.Length);
 
 
-            // Data encryption
-            byte[] Encrypt = new byte[Data.Length + 1];
-            Array.Copy(Data, 0, Encrypt, 0, Data.Length);
-            Encrypt[Encrypt.Length - 1] = (byte)'F';
+            // Hash input, as Encode builds it
+            byte[] HashInput = new byte[Data.Length + 1];
+            Array.Copy(Data, 0, HashInput, 0, Data.Length);
+            HashInput[HashInput.Length - 1] = (byte)'F';
 
             SHA1 sha = new SHA1CryptoServiceProvider();
-            byte[] newCheckSum = sha.ComputeHash(Encrypt);
+            byte[] newCheckSum = sha.ComputeHash(HashInput);
 
             // SHA-1 is always 20 bytes, so any extra or missing trailing bytes make the file fail
             // here.
@@ -119,9 +119,9 @@ namespace Norremex
         /// only after all pass. Only the first version byte is compared, so files differing only in
         /// byte 2 are accepted.
         /// </summary>
-        public static FileRecoveryState RecoverDatas(DataType dataType, byte[] EncryptedData)
+        public static FileRecoveryState RecoverDatas(DataType dataType, byte[] EncodedData)
         {
-            byte[] FlashBuffer = Decode(EncryptedData);
+            byte[] FlashBuffer = Decode(EncodedData);
 
             // A decoded payload under 4 bytes passes this test but throws IndexOutOfRangeException
             // on the header reads below.
