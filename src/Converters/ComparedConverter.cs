@@ -38,11 +38,11 @@ namespace Norremex.Converters
 
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			float intValue = 0;
+			float number = 0;
 			if (value is System.Int32)
-				intValue = (int)value;
+				number = (int)value;
 			else if (value is System.Single)
-				intValue = (float)value;
+				number = (float)value;
 			else
 			{
 				Log.ToConsole(LogMsgType.Error, "Norremex.Converters.ComparedConverter: Error values type");
@@ -51,7 +51,7 @@ namespace Norremex.Converters
 			}
 			bool result = !isTrue;
 			// Example: min 0, max 10, isTrue true: 5 gives true and 11 gives false.
-			result ^= (intValue >= minValue) && (intValue <= maxValue);
+			result ^= (number >= minValue) && (number <= maxValue);
 			return result;
 		}
 

@@ -65,7 +65,7 @@ namespace Norremex.Languages
 								_supportedLanguages.Add(languageInfo);
 							}
 						}
-						catch (ArgumentException e)
+						catch (ArgumentException)
 						{
 							// A file whose name yields an invalid culture is logged and skipped,
 							// and the scan goes on with the next file.
@@ -190,10 +190,10 @@ namespace Norremex.Languages
 			{
 				// Example: "<current dir>\Languages\Lang.en-US.xml". It must match the name
 				// pattern the constructor scans.
-				string dir = String.Format("{0}\\{1}\\{2}.{3}.xml", Environment.CurrentDirectory, _languageFolder, _resourcePrefix, languageInfo.Name);
+				string path = String.Format("{0}\\{1}\\{2}.{3}.xml", Environment.CurrentDirectory, _languageFolder, _resourcePrefix, languageInfo.Name);
 
 				//Create a new fileStream
-				FileStream stream = new FileStream(dir, FileMode.Open, FileAccess.Read);
+				FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read);
 
 				//Create a new xmlDocument
 				XmlDocument doc = new XmlDocument();
